@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 
 namespace NetSpeed2.Models
 {
@@ -9,7 +10,7 @@ namespace NetSpeed2.Models
     {
 
         
-        protected void OnPropertyChanged(string propertyName)
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             // With no subscribers the event is null and nothing is raised.
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

@@ -1,5 +1,4 @@
 using NetSpeed2.ViewModels;
-using Syncfusion.Buttons.XForms;
 using System;
 using Microsoft.AppCenter.Analytics;
 using NetSpeed2.Models;

@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using FormsConsole;
+using NetSpeed2.Linux;
+using Xamarin.Essentials;
+using Xunit;
+
+// The App, its view models and DependencyService are process-wide.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace NetSpeed2.Tests
+{
+    /// <summary>Starts the app as the Linux head does, with its data in a folder of the tests' own.</summary>
+    static class AppHost
+    {
+        static AppHost() =>
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), $"netspeed2-tests-{Environment.ProcessId}")).FullName);
+
+        public static ConsoleScreen NewInstall(bool phone = false)
+        {
+            File.Delete(Path.Combine(FileSystem.AppDataDirectory, "properties.json"));
+            return Restart(phone);
+        }
+
+        public static ConsoleScreen Restart(bool phone = false) => new ConsoleScreen(Program.Start(phone));
+
+        public static async Task Until(Func<bool> condition, int seconds = 30)
+        {
+            for (var end = DateTime.Now.AddSeconds(seconds); !condition(); await Task.Delay(100))
+                Assert.True(DateTime.Now < end, "timed out");
+        }
+    }
+}

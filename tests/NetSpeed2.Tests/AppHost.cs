@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using FormsConsole;
 using NetSpeed2.Linux;
@@ -24,6 +25,14 @@ namespace NetSpeed2.Tests
         }
 
         public static ConsoleScreen Restart(bool phone = false) => new ConsoleScreen(Program.Start(phone));
+
+        /// <summary>Types the number of the control shown as "[n] text", then the option to pick.</summary>
+        public static Task Tap(this ConsoleScreen screen, string text, string pick = null)
+        {
+            var control = Regex.Match(screen.Draw(), $@"^\[(\d+)\] {Regex.Escape(text)}", RegexOptions.Multiline);
+            Assert.True(control.Success, $"no control {text}");
+            return screen.Input(control.Groups[1].Value + (pick == null ? "" : " " + pick));
+        }
 
         public static async Task Until(Func<bool> condition, int seconds = 30)
         {

@@ -26,12 +26,29 @@ namespace NetSpeed2.Tests
 
         public static ConsoleScreen Restart(bool phone = false) => new ConsoleScreen(Program.Start(phone));
 
-        /// <summary>Types the number of the control shown as "[n] text", then the option to pick.</summary>
-        public static Task Tap(this ConsoleScreen screen, string text, string pick = null)
+        /// <summary>Types the number of the nth control shown as "[n] text", then the option to pick.</summary>
+        public static Task Tap(this ConsoleScreen screen, string text, string pick = null, int nth = 0)
         {
-            var control = Regex.Match(screen.Draw(), $@"^\[(\d+)\] {Regex.Escape(text)}", RegexOptions.Multiline);
-            Assert.True(control.Success, $"no control {text}");
-            return screen.Input(control.Groups[1].Value + (pick == null ? "" : " " + pick));
+            var controls = Regex.Matches(screen.Draw(), $@"^\[(\d+)\] {Regex.Escape(text)}", RegexOptions.Multiline);
+            Assert.True(controls.Count > nth, $"no control {text}");
+            return screen.Input(controls[nth].Groups[1].Value + (pick == null ? "" : " " + pick));
+        }
+
+        /// <summary>What the app prints on standard output while it does the action.</summary>
+        public static async Task<string> Printed(Func<Task> action)
+        {
+            var printed = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(printed);
+            try
+            {
+                await action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return printed.ToString();
         }
 
         public static async Task Until(Func<bool> condition, int seconds = 30)

@@ -29,7 +29,7 @@ namespace NetSpeed2.Tests
         /// <summary>Types the number of the nth control shown as "[n] text", then the option to pick.</summary>
         public static Task Tap(this ConsoleScreen screen, string text, string pick = null, int nth = 0)
         {
-            var controls = Regex.Matches(screen.Draw(), $@"^\[(\d+)\] {Regex.Escape(text)}", RegexOptions.Multiline);
+            var controls = Regex.Matches(screen.Draw(), $@"\[(\d+)\] {Regex.Escape(text)}");
             Assert.True(controls.Count > nth, $"no control {text}");
             return screen.Input(controls[nth].Groups[1].Value + (pick == null ? "" : " " + pick));
         }

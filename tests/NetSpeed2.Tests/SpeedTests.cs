@@ -30,7 +30,8 @@ namespace NetSpeed2.Tests
         {
             var (screen, test, statuses) = SpeedPage();
             await screen.Tap("Start");
-            await AppHost.Until(() => test.TestStatus == "Test completed");
+            // The entry is saved after the status is set, and the Cancel button hidden last.
+            await AppHost.Until(() => test.TestStatus == "Test completed" && !test.CancelVisible);
 
             Assert.Equal(new[] { "Download test", "Upload test", "Test completed" }, statuses);
             Assert.True(test.DownloadSpeed > 0);

@@ -24,7 +24,13 @@ namespace NetSpeed2.Tests
             return Restart(phone);
         }
 
-        public static ConsoleScreen Restart(bool phone = false) => new ConsoleScreen(Program.Start(phone));
+        /// <summary>Starts the app and shows its first page, as the console does at start.</summary>
+        public static ConsoleScreen Restart(bool phone = false)
+        {
+            var screen = new ConsoleScreen(Program.Start(phone));
+            screen.Draw();
+            return screen;
+        }
 
         /// <summary>Types the number of the nth control shown as "[n] text", then the option to pick.</summary>
         public static Task Tap(this ConsoleScreen screen, string text, string pick = null, int nth = 0)

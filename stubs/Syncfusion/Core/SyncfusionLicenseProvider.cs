@@ -3,8 +3,8 @@ namespace Syncfusion.Licensing
 {
     public static class SyncfusionLicenseProvider
     {
-        public static string LicenseKey { get; private set; }
+        static string key;
 
-        public static void RegisterLicense(string licenseKey) => LicenseKey = licenseKey;
+        public static void RegisterLicense(string licenseKey) => key = licenseKey;
     }
 }

@@ -18,11 +18,11 @@ from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs, urlparse
 
 # This machine's ranges: loopback, and the unique-local range the HTTPS service listens in.
+LOOPBACK = {"isp": "Loopback", "org": "This machine", "as": "AS64512 Loopback", "asname": "LOOPBACK",
+            "lat": 52.5200, "lon": 13.4050}
 RANGES = [
-    (ipaddress.ip_network("127.0.0.0/8"), {"isp": "Loopback", "org": "This machine",
-     "as": "AS64512 Loopback", "asname": "LOOPBACK", "lat": 52.5200, "lon": 13.4050}),
-    (ipaddress.ip_network("::1/128"), {"isp": "Loopback", "org": "This machine",
-     "as": "AS64512 Loopback", "asname": "LOOPBACK", "lat": 52.5200, "lon": 13.4050}),
+    (ipaddress.ip_network("127.0.0.0/8"), LOOPBACK),
+    (ipaddress.ip_network("::1/128"), LOOPBACK),
     (ipaddress.ip_network("fd00::/8"), {"isp": "Unique local", "org": "Test servers",
      "as": "AS64513 Unique local", "asname": "ULA", "lat": 50.1109, "lon": 8.6821}),
 ]

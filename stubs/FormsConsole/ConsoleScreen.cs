@@ -123,22 +123,26 @@ namespace FormsConsole
                     return;
             }
             // The labels of one layout that stand together are printed on one line.
-            var children = ((IElementController)element).LogicalChildren;
-            for (int i = 0; i < children.Count; i++)
+            var texts = new List<string>();
+            foreach (var child in ((IElementController)element).LogicalChildren)
             {
-                if (!IsPlain(children[i]))
+                if (IsPlain(child))
                 {
-                    Walk(children[i]);
+                    texts.Add(((Label)child).Text);
                     continue;
                 }
-                var texts = new List<string>();
-                for (; i < children.Count && IsPlain(children[i]); i++)
-                    texts.Add(((Label)children[i]).Text);
-                i--;
-                var joined = string.Join(" ", texts.Where(t => !string.IsNullOrEmpty(t)));
-                if (joined != "")
-                    lines.Add(joined);
+                AddLine(texts);
+                Walk(child);
             }
+            AddLine(texts);
+        }
+
+        void AddLine(List<string> texts)
+        {
+            var joined = string.Join(" ", texts.Where(t => !string.IsNullOrEmpty(t)));
+            if (joined != "")
+                lines.Add(joined);
+            texts.Clear();
         }
 
         /// <summary>Each item is its template filled for it, after its number.</summary>

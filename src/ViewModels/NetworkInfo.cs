@@ -34,8 +34,8 @@ namespace NetSpeed2.ViewModels
 
 
         /// <summary>
-        /// The two async void loaders return at their first await, so their values arrive later
-        /// through property change notifications; only getIpv6 blocks the constructor.
+        /// The two async void loaders return at their first await and getIpv6 runs on the thread
+        /// pool, so their values arrive later through property change notifications.
         /// </summary>
         public NetworkInfo()
         {
@@ -203,7 +203,6 @@ namespace NetSpeed2.ViewModels
         public void getIpv6()
         {
             var client = new HttpClient();
-             // Wait blocks the calling thread until the request finishes or fails.
              Task.Run(async () =>
             {
                 try
@@ -222,7 +221,8 @@ namespace NetSpeed2.ViewModels
                 {
                     Crashes.TrackError(ex);
                 }
-            }).Wait();
+                client.Dispose();
+            });
         }
 
         private void getIpLocation()
@@ -266,9 +266,9 @@ namespace NetSpeed2.ViewModels
                 // Addresses are only listed when the device reports some network access.
                 if (Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.None && Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Unknown)
                 {
-                    var host = Dns.GetHostEntry(Dns.GetHostName());
                     try
                     {
+                        var host = Dns.GetHostEntry(Dns.GetHostName());
                         foreach (var ip in host.AddressList)
                         {
                             if (ip.AddressFamily == AddressFamily.InterNetwork)
@@ -317,7 +317,9 @@ namespace NetSpeed2.ViewModels
                     var httpWebRequestIpInfo = await WebRequest.Create("http://ip-api.com/json/?fields=" + filter).GetResponseAsync();
 
                     StreamReader streamReader = new StreamReader(httpWebRequestIpInfo.GetResponseStream());
-                    var response = streamReader.ReadToEnd();
+                    var response = await streamReader.ReadToEndAsync();
+                    streamReader.Close();
+                    httpWebRequestIpInfo.Close();
 
                     var result = JsonConvert.DeserializeObject<IpInfoModel>(response);
 

@@ -190,6 +190,8 @@ namespace NetSpeed2.ViewModels
             }
             catch (Exception ex)
             {
+                // An error ends the test as a cancel does: nothing follows it and nothing is saved.
+                CancelClicked = true;
                 Crashes.TrackError(ex);
             }
             finally
@@ -237,30 +239,30 @@ namespace NetSpeed2.ViewModels
             bool returnBool = true;
             // Write to a stream
 
-            Stream ftpStream = await ftp.GetRequestStreamAsync();
-
-            // Loop writing file
-
-            int i = 1;
-            Device.StartTimer(TimeSpan.FromSeconds(1), () =>
-            {
-                if (i == SetupViewModel.Setup.TestTimeSpan)
-                {
-                    cancelUploadTokenSource?.Cancel();
-                }
-                if (CancelClicked == false && i <= SetupViewModel.Setup.TestTimeSpan)
-                {
-                    ProgressValue = (double)i / SetupViewModel.Setup.TestTimeSpan;
-                }
-                i++;
-                return returnBool;
-
-            });
-
-            stopwatch.Start();
-
             try
             {
+                Stream ftpStream = await ftp.GetRequestStreamAsync();
+
+                // Loop writing file
+
+                int i = 1;
+                Device.StartTimer(TimeSpan.FromSeconds(1), () =>
+                {
+                    if (i == SetupViewModel.Setup.TestTimeSpan)
+                    {
+                        cancelUploadTokenSource?.Cancel();
+                    }
+                    if (CancelClicked == false && i <= SetupViewModel.Setup.TestTimeSpan)
+                    {
+                        ProgressValue = (double)i / SetupViewModel.Setup.TestTimeSpan;
+                    }
+                    i++;
+                    return returnBool;
+
+                });
+
+                stopwatch.Start();
+
                 int contentLen;
                 // The token passed to ReadAsync stops the loop when the timer or the user cancels.
                 while ((contentLen = await stream.ReadAsync(uploadBuffer, 0, uploadBuffer.Length, cancelUploadTokenSource.Token)) > 0)
@@ -288,6 +290,8 @@ namespace NetSpeed2.ViewModels
             }
             catch (Exception ex)
             {
+                // An error ends the test as a cancel does: nothing follows it and nothing is saved.
+                CancelClicked = true;
                 Crashes.TrackError(ex);
             }
             finally

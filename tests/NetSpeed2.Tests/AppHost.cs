@@ -57,6 +57,21 @@ namespace NetSpeed2.Tests
             return printed.ToString();
         }
 
+        /// <summary>Points a host name at another address in /etc/hosts while the action runs.</summary>
+        public static async Task WhileHostIs(string name, string address, Func<Task> action)
+        {
+            var hosts = File.ReadAllText("/etc/hosts");
+            File.WriteAllText("/etc/hosts", Regex.Replace(hosts, $@"(?m)^.*[ \t]{Regex.Escape(name)}([ \t].*)?$", $"{address} {name}"));
+            try
+            {
+                await action();
+            }
+            finally
+            {
+                File.WriteAllText("/etc/hosts", hosts);
+            }
+        }
+
         public static async Task Until(Func<bool> condition, int seconds = 30)
         {
             for (var end = DateTime.Now.AddSeconds(seconds); !condition(); await Task.Delay(100))

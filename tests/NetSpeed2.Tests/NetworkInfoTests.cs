@@ -1,5 +1,8 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using FormsConsole;
 using NetSpeed2.Services;
@@ -27,6 +30,8 @@ namespace NetSpeed2.Tests
         public async Task ShowsTheConnectionAsTheServersAnswerIt()
         {
             var screen = await NetworkInfoPage("48.137154,11.576124");
+            // The public IPv6 address arrives on its own, after the page has opened.
+            await AppHost.Until(() => ((NetworkInfo)screen.Page.BindingContext).IPv6 != null);
             var shown = screen.Draw();
 
             Assert.Contains(Box("Device", Dns.GetHostName()), shown);
@@ -50,6 +55,48 @@ namespace NetSpeed2.Tests
             var screen = await NetworkInfoPage(null);
 
             Assert.Contains(Box("GPS Location", "Not enabled on device"), screen.Draw());
+        }
+
+        [Fact]
+        public async Task OpensWhileApi64IpifyDoesNotAnswer()
+        {
+            // Takes the connection and never answers, as a stalled network does.
+            var stalled = new TcpListener(IPAddress.IPv6Loopback, 443);
+            stalled.Start();
+            try
+            {
+                await AppHost.WhileHostIs("api64.ipify.org", "::1", async () =>
+                {
+                    var opened = Task.Run(() => NetworkInfoPage(null));
+                    Assert.Same(opened, await Task.WhenAny(opened, Task.Delay(TimeSpan.FromSeconds(20))));
+                    Assert.Contains(Box("Public IPv4", "127.0.0.1"), (await opened).Draw());
+                });
+            }
+            finally
+            {
+                stalled.Stop();
+            }
+        }
+
+        [Fact]
+        public void StartsWhereTheHostNameDoesNotResolve()
+        {
+            // The Linux head, new installed, on a host name that no hosts file or DNS knows.
+            var start = new ProcessStartInfo("unshare")
+            {
+                ArgumentList = { "--uts", "sh", "-c", "hostname nowhere.invalid && exec ./NetSpeed2.Linux" },
+                WorkingDirectory = AppContext.BaseDirectory,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                Environment = { ["XDG_DATA_HOME"] = Directory.CreateTempSubdirectory("netspeed2-tests-").FullName },
+            };
+            using var head = Process.Start(start);
+            head.StandardInput.WriteLine("quit");
+            var shown = head.StandardOutput.ReadToEnd();
+            head.WaitForExit();
+
+            Assert.Equal(0, head.ExitCode);
+            Assert.Contains(Box("Local IPv4", "No network adapters with an IPv4 address in the system!"), shown);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using FormsConsole;
 using NetSpeed2.Models;
@@ -56,6 +57,19 @@ namespace NetSpeed2.Tests
             Assert.Equal(new[] { "Download test", "Test cancelled" }, statuses);
             Assert.Empty(HistoryViewModel.HistoryCollection);
             Assert.False(Application.Current.Properties.ContainsKey("history"));
+        }
+
+        [Fact]
+        public async Task AnUnreachableUploadServerEndsTheTest()
+        {
+            var (screen, test, statuses) = SpeedPage();
+            await screen.Tap("Start");
+            await AppHost.Until(() => test.DownloadSpeed > 0);
+            // No FTP server listens on 127.0.0.2 when the upload connects.
+            await AppHost.WhileHostIs("speedtest.example", "127.0.0.2",
+                () => AppHost.Until(() => statuses.Contains("Upload test") && !test.CancelVisible));
+
+            Assert.Equal(new[] { "Download test", "Upload test" }, statuses.Take(2));
         }
     }
 }

@@ -126,7 +126,7 @@ namespace NetSpeed2.ViewModels
             // No proxy and plain FTP, so the measured rate is the direct transfer to the server.
             ftp.Proxy = null;
             ftp.EnableSsl = false;
-            bool returnBool = true;
+            bool timerRunning = true;
 
             
 
@@ -151,31 +151,30 @@ namespace NetSpeed2.ViewModels
                     }
 
                     i++;
-                    // The timer keeps running until returnBool is set to false in the finally
+                    // The timer keeps running until timerRunning is set to false in the finally
                     // block.
-                    return returnBool;
+                    return timerRunning;
                 });
                 // Receive server file stream
                 var httpWebResponseFtp = await ftp.GetResponseAsync();
                 var ftpStream = httpWebResponseFtp.GetResponseStream();
                 int contentLen;
-                byte[] buff = new byte[1048576];
                 stopwatch.Start();
                 
-                while ((contentLen = await ftpStream.ReadAsync(buff, 0, buff.Length)) > 0)
+                while ((contentLen = await ftpStream.ReadAsync(downloadBuffer, 0, downloadBuffer.Length)) > 0)
                 {
                     await Task.Run(async () =>
                     {
-                        await fileStream.WriteAsync(buff, 0, contentLen);
+                        await fileStream.WriteAsync(downloadBuffer, 0, contentLen);
                         // Data so far in MiB, taken from the length of the file written so far.
                         DownloadTestData = Math.Round(fileStream.Length / 1024.0 / 1024.0, 2);
-                        double ms = Math.Round(stopwatch.ElapsedMilliseconds / 1000.0, 3);
+                        double seconds = Math.Round(stopwatch.ElapsedMilliseconds / 1000.0, 3);
                         // The first half second is skipped so a tiny elapsed time does not give a
                         // huge spike. Example: 12.5 MiB after 2.5 s gives 12.5 × 8 / 2.5 = 40
                         // Mbit/s.
                         if (stopwatch.ElapsedMilliseconds > 500)
                         {
-                            NeedlePointerSpeed = DownloadSpeed = Math.Round(DownloadTestData * 8 / ms, 3);
+                            NeedlePointerSpeed = DownloadSpeed = Math.Round(DownloadTestData * 8 / seconds, 3);
                         }
                     });
 
@@ -186,7 +185,7 @@ namespace NetSpeed2.ViewModels
             }
             catch (OperationCanceledException)
             {
-                returnBool = false;
+                timerRunning = false;
             }
             catch (Exception ex)
             {
@@ -198,7 +197,7 @@ namespace NetSpeed2.ViewModels
             {
                 // Setting this in finally stops the progress timer on every exit path, including
                 // errors.
-                returnBool = false;
+                timerRunning = false;
                 cancelDownloadTokenSource = null;
                 ftp?.Abort();
                 ftp = null;
@@ -230,13 +229,13 @@ namespace NetSpeed2.ViewModels
             ftp.Credentials = new NetworkCredential(ftpLogin, ftpPassword);
             ftp.Method = WebRequestMethods.Ftp.UploadFile;
             // Path to the file to be written
-            System.Reflection.Assembly assembly = Assembly.GetExecutingAssembly();
+            Assembly assembly = Assembly.GetExecutingAssembly();
             string path = "NetSpeed2.Assets.UploadTestFile.txt";
             // The upload payload is an embedded resource; once it has been read to the end the
             // loop stops even if time remains.
             Stream stream = assembly.GetManifestResourceStream(path);
 
-            bool returnBool = true;
+            bool timerRunning = true;
             // Write to a stream
 
             try
@@ -257,7 +256,7 @@ namespace NetSpeed2.ViewModels
                         ProgressValue = (double)i / SetupViewModel.Setup.TestTimeSpan;
                     }
                     i++;
-                    return returnBool;
+                    return timerRunning;
 
                 });
 
@@ -274,10 +273,10 @@ namespace NetSpeed2.ViewModels
                         // Data sent so far in MiB, taken from the position in the source stream;
                         // the speed is computed the same way as for download.
                         UploadTestData = Math.Round(stream.Position / 1024.0 / 1024.0, 2);
-                        double ms = Math.Round(stopwatch.ElapsedMilliseconds / 1000.0, 3);
+                        double seconds = Math.Round(stopwatch.ElapsedMilliseconds / 1000.0, 3);
                         if (stopwatch.ElapsedMilliseconds > 500)
                         {
-                            NeedlePointerSpeed = UploadSpeed = Math.Round(UploadTestData * 8 / ms, 3);
+                            NeedlePointerSpeed = UploadSpeed = Math.Round(UploadTestData * 8 / seconds, 3);
 
                         }
                     });
@@ -286,7 +285,7 @@ namespace NetSpeed2.ViewModels
             }
             catch (OperationCanceledException)
             {
-                returnBool = false;
+                timerRunning = false;
             }
             catch (Exception ex)
             {
@@ -296,7 +295,7 @@ namespace NetSpeed2.ViewModels
             }
             finally
             {
-                returnBool = false;
+                timerRunning = false;
                 ftp?.Abort();
                 ftp = null;
                 stream.Close();

@@ -252,8 +252,7 @@ namespace NetSpeed2.ViewModels
         {
             get
             {
-                var access = Connectivity.NetworkAccess;
-                return access.ToString();
+                return Connectivity.NetworkAccess.ToString();
             }
         }
 
@@ -294,9 +293,8 @@ namespace NetSpeed2.ViewModels
         {
             get
             {
-                string result = String.Empty;
                 // The network name comes from the platform's IGetSSID implementation.
-                return result = DependencyService.Get<IGetSSID>().GetSSID();
+                return DependencyService.Get<IGetSSID>().GetSSID();
             }
         }
 
@@ -314,20 +312,20 @@ namespace NetSpeed2.ViewModels
                     // Requests only these fields, so other IpInfoModel properties stay at their
                     // defaults.
                     string filter = "isp,org,as,asname,lat,lon,query";
-                    var httpWebRequestIpInfo = await WebRequest.Create("http://ip-api.com/json/?fields=" + filter).GetResponseAsync();
+                    var httpWebResponseIpInfo = await WebRequest.Create("http://ip-api.com/json/?fields=" + filter).GetResponseAsync();
 
-                    StreamReader streamReader = new StreamReader(httpWebRequestIpInfo.GetResponseStream());
+                    StreamReader streamReader = new StreamReader(httpWebResponseIpInfo.GetResponseStream());
                     var response = await streamReader.ReadToEndAsync();
                     streamReader.Close();
-                    httpWebRequestIpInfo.Close();
+                    httpWebResponseIpInfo.Close();
 
                     var result = JsonConvert.DeserializeObject<IpInfoModel>(response);
 
                     #region Reflection Method 
                     // Copies every property of the response onto HostInfo by matching name, so the
                     // existing HostInfo object is updated in place.
-                    var infotype = result.GetType().GetProperties();
-                    foreach (var item in infotype)
+                    var resultProperties = result.GetType().GetProperties();
+                    foreach (var item in resultProperties)
                     {
                         var wert = item.GetValue(result, null);
                         string name = item.Name;

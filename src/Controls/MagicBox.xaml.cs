@@ -18,9 +18,9 @@ namespace NetSpeed2.Controls
 
         /// <summary>
         /// The registered name "ValueTextColor" must match the property name and the XAML binding
-        /// path, even though the field is called ColorProperty.
+        /// path.
         /// </summary>
-        public static readonly BindableProperty ColorProperty = BindableProperty.Create("ValueTextColor",
+        public static readonly BindableProperty ValueTextColorProperty = BindableProperty.Create("ValueTextColor",
             typeof(Color),
             typeof(MagicBox),
             Color.Green);
@@ -126,12 +126,12 @@ namespace NetSpeed2.Controls
 
         public Color ValueTextColor
         {
-            get { return (Color)GetValue(ColorProperty); }
+            get { return (Color)GetValue(ValueTextColorProperty); }
             set
             {
                 if (value != ValueTextColor)
                 {
-                    SetValue(ColorProperty, value);
+                    SetValue(ValueTextColorProperty, value);
                 }
             }
         }
